@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
@@ -28,9 +27,9 @@ namespace KactusDiscovery
 
         /// <summary>
         /// WCF informa de una sesión caída con CommunicationException, que es lo que KNmMapro
-        /// espera para iniciar sesión de nuevo. Mono la informa con un IOException o un
-        /// SocketException, o con un TimeoutException antes de que pase el tiempo de la
-        /// operación: esos se entregan como CommunicationException.
+        /// espera para iniciar sesión de nuevo. Mono la informa con un IOException, o con un
+        /// TimeoutException antes de que pase el tiempo de la operación: esos se entregan como
+        /// CommunicationException.
         /// </summary>
         public override IMessage Invoke(IMessage msg)
         {
@@ -45,7 +44,7 @@ namespace KactusDiscovery
             catch (TargetInvocationException e)
             {
                 Exception error = e.InnerException;
-                if (error is IOException || error is SocketException || (error is TimeoutException && DateTime.UtcNow - inicio < binding.SendTimeout))
+                if (error is IOException || (error is TimeoutException && DateTime.UtcNow - inicio < binding.SendTimeout))
                 {
                     error = new CommunicationException(error.Message, error);
                 }

@@ -9,6 +9,18 @@ namespace KNmMaproBD.Tests
     {
         private const string Inactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
+        /// <summary>Clients logged in before the stand-in is ended and started again.</summary>
+        private static KNmMapro[] SesionesCaidas(ServidorDePrueba servidor, int clientes)
+        {
+            KNmMapro[] m = new KNmMapro[clientes];
+            for (int i = 0; i < clientes; i++)
+            {
+                m[i] = servidor.Conectar();
+            }
+            servidor.Reiniciar();
+            return m;
+        }
+
         [Fact]
         public void Un_fallo_del_servidor_llega_como_COMException_con_su_mensaje()
         {
@@ -33,12 +45,7 @@ namespace KNmMaproBD.Tests
         {
             using (ServidorDePrueba servidor = new ServidorDePrueba())
             {
-                KNmMapro[] m = new KNmMapro[7];
-                for (int i = 0; i < m.Length; i++)
-                {
-                    m[i] = servidor.Conectar();
-                }
-                servidor.Reiniciar();
+                KNmMapro[] m = SesionesCaidas(servidor, 7);
                 object propietario = null;
                 object parametros = DBNull.Value;
                 object salida;
@@ -60,12 +67,7 @@ namespace KNmMaproBD.Tests
         {
             using (ServidorDePrueba servidor = new ServidorDePrueba())
             {
-                KNmMapro[] m = new KNmMapro[8];
-                for (int i = 0; i < m.Length; i++)
-                {
-                    m[i] = servidor.Conectar();
-                }
-                servidor.Reiniciar();
+                KNmMapro[] m = SesionesCaidas(servidor, 8);
                 object salida;
                 object propietario = null;
                 object parametros = "";
