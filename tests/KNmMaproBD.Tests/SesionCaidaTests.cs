@@ -73,6 +73,8 @@ namespace KNmMaproBD.Tests
                 object parametros = "";
                 string error;
                 Assert.Contains(Inactividad, Assert.Throws<COMException>(() => m[0].Generic(new object[] { "a" }, out salida)).Message);
+                // On the same dead channel, a call that retries still logs in again.
+                Assert.Equal("pedro", m[0].AS_GetProviderNames());
                 Assert.Contains(Inactividad, Assert.Throws<COMException>(() => m[1].BuscarFechaServidor()).Message);
                 Assert.Contains(Inactividad, Assert.Throws<COMException>(() => m[2].ActualizarSalidas("P")).Message);
                 Assert.Contains(Inactividad, Assert.Throws<COMException>(() => m[3].BuscarPathProgramaArreglo(new object[] { "P" }, "", "", "", out salida)).Message);
