@@ -90,18 +90,8 @@ namespace KNmMaproBD
             }
             catch (TimeoutException e)
             {
-                //Invocar a Login de nuevo y volver a executar metodo
-                InicializaServer();
-
-                d = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (d == null)
-                {
-                    return DBNull.Value;
-                }
-                else
-                {
-                    return d;
-                }
+                // Not retried: the server may already have applied the delta.
+                throw new COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
             {
@@ -207,8 +197,8 @@ namespace KNmMaproBD
             }
             catch (TimeoutException e)
             {
-                // Unlike AS_ApplyUpdates and AS_GetRecords, a timeout here is not retried. It is
-                // reported with the inactivity text.
+                // Unlike AS_GetRecords, a timeout here is not retried. It is reported with the
+                // inactivity text.
                 throw new COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
@@ -330,6 +320,11 @@ namespace KNmMaproBD
             // Kept so InicializaServer can rebuild the channel with the same values after a drop.
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+            {
+                // The channel being replaced may have failed, so it is aborted, not closed.
+                ((ICommunicationObject)com).Abort();
+            }
             com = new ServiceWrapper<ServiceReference.IKNmMaproWCF>(valueA, valueB).Channel;
         }
 
@@ -571,13 +566,8 @@ namespace KNmMaproBD
             }
             catch (TimeoutException e)
             {
-                //Invocar a Login de nuevo y volver a executar metodo
-                InicializaServer();
-
-                Object[] misDatos = (Object[])pDataIN;                
-                int i = com.EjecutarSQL(misDatos, out pDataOUTn, out pStError);
-                pDataOUT = pDataOUTn;
-                return i;
+                // Not retried: the server may already have run the statement.
+                throw new COMException(e.GetType().FullName + "  " + Message);
             }
             catch (Exception e)
             {
