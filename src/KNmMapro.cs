@@ -540,14 +540,14 @@ namespace KNmMaproBD
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
             Object[] pDataOUTn;
-            int jsimulado;
+            int resultado;
             
             try
             {
                 Object[] misDatos = (Object[])pDataIN;                
-                jsimulado = com.EjecutarSQL(misDatos, out pDataOUTn, out pStError);
+                resultado = com.EjecutarSQL(misDatos, out pDataOUTn, out pStError);
                 pDataOUT = pDataOUTn;
-                return jsimulado;
+                return resultado;
             }
             catch (FaultException e)
             {
