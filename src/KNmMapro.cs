@@ -491,8 +491,7 @@ namespace KNmMaproBD
             try
             {
                 Object[] misDatos = (Object[])pDataIN;
-                int a = com.GenerarRMT(misDatos);
-                return a;
+                return com.GenerarRMT(misDatos);
             }
             catch (FaultException e)
             {
