@@ -24,8 +24,8 @@ namespace KNmMaproBD
         private object g_data_in;
         private object g_data_out;
         private String g_Txterror;
-        private String g_valueA;
-        private String g_valueB;
+        private String g_servidor;
+        private String g_servicio;
 
         #region IAppServer Members
 
@@ -37,7 +37,7 @@ namespace KNmMaproBD
         private void InicializaServer()
         {
             //Llamar a Login de nuevo
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_servicio);
             // Only a result of 1 counts as a failed login. ProgramLogin returns 0 on transport
             // errors, so a relogin that cannot reach the server does not throw here.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
@@ -318,8 +318,8 @@ namespace KNmMaproBD
         public void Set_Appserver(String valueA, String valueB)
         {
             // Kept so InicializaServer can rebuild the channel with the same values after a drop.
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = valueA;
+            g_servicio = valueB;
             if (com != null)
             {
                 // The channel being replaced may have failed, so it is aborted, not closed.

@@ -8,8 +8,8 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Abre el canal con sesión hacia el servicio valueB del servidor de aplicaciones valueA
-    /// (host:puerto): net.tcp://valueA/valueB.
+    /// Abre el canal con sesión hacia el servicio del servidor de aplicaciones (host:puerto):
+    /// net.tcp://servidor/servicio.
     /// </summary>
     public class ServiceWrapper<T> : RealProxy, IRemotingTypeInfo
     {
@@ -19,9 +19,9 @@ namespace KactusDiscovery
 
         public T Channel { get; private set; }
 
-        public ServiceWrapper(String valueA, String valueB) : base(typeof(T))
+        public ServiceWrapper(String servidor, String servicio) : base(typeof(T))
         {
-            canal = new ChannelFactory<T>(binding, new EndpointAddress("net.tcp://" + valueA + "/" + valueB)).CreateChannel();
+            canal = new ChannelFactory<T>(binding, new EndpointAddress("net.tcp://" + servidor + "/" + servicio)).CreateChannel();
             Channel = (T)GetTransparentProxy();
         }
 
